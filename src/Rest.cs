@@ -448,7 +448,7 @@ public class Rest : Fun
                 单例<Data>.Instance.玩家.星币 += 单例<Data>.Instance.玩家.工作.报酬;
                 提示(返回颜色字("#3cff53", "打工已完成!"));
                 提示(返回颜色字("#3cff53", "星币增加+"+ 单例<Data>.Instance.玩家.工作.报酬.ToString()));
-                transform.parent.parent.Find("弹层").GetComponent<Working>().工作切换(false);
+                transform.parent.parent.Find("弹层").GetComponent<Working>().工作切换(false, null);
                 游戏脚本.更新星币(游戏脚本.星币);
             }
         }
