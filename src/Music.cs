@@ -37,6 +37,7 @@ public class Music : MonoBehaviour
     }
     public void 点击按钮()
     {
+        按钮播放.PlayOneShot(按钮);
     }
     //更改音效
     public void 调整音效(Scrollbar sc)

@@ -116,6 +116,7 @@ public class Rest : Fun
 			if (单例<Data>.Instance.玩家.携带小队[i].年龄 == 单例<Data>.Instance.玩家.携带小队[i].大限)
 			{
 				提示($"一位{单例<Data>.Instance.玩家.携带小队[i].职业.名称}由于身体年迈离开了队伍!");
+				单例<Data>.Instance.玩家.携带小队.RemoveAt(i--);
 			}
 		}   
 
@@ -125,6 +126,7 @@ public class Rest : Fun
 			if (单例<Data>.Instance.玩家.家里小队[i].年龄 == 单例<Data>.Instance.玩家.家里小队[i].大限)
 			{
 				提示($"一位{单例<Data>.Instance.玩家.家里小队[i].职业.名称}由于身体年迈离开了队伍!");
+				单例<Data>.Instance.玩家.家里小队.RemoveAt(i--);
 			}			
 		}   		    	
     }
@@ -627,6 +629,7 @@ public class Rest : Fun
                 单例<Data>.Instance.岛屿列表[gj.精英军.处于岛屿].队伍.Remove(gj.精英军);
                 单例<Data>.Instance.岛屿列表[gj.中岛[随机下标]].精英军 = gj.精英军;
                 单例<Data>.Instance.岛屿列表[gj.中岛[随机下标]].队伍.Add(gj.精英军);
+                gj.精英军.处于岛屿 = gj.中岛[随机下标];
             }
         }
     }

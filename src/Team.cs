@@ -248,11 +248,11 @@ public class Team : Fun {
       {
         取消按钮.gameObject.SetActive(true);
         取消按钮.onClick.RemoveAllListeners();
-        // Leaving dismiss mode clears the selection but leaves the total unchanged; deselected
-        // soldiers are never charged, because payment loops over the selection.
+        // Leaving dismiss mode clears the selection and the total.
         取消按钮.onClick.AddListener(()=>{
           解雇状态 = false;
           选中列表.Clear();
+          总价 = 0;
           for (int i = 0; i < 队伍详情容器.childCount; i++) {
             队伍详情容器.GetChild(i).Find("解雇").gameObject.SetActive(false);
           }
