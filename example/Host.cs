@@ -15,6 +15,7 @@ public class Host
     public readonly GameObject 画布;
     public bool 已退出;
     private readonly Dictionary<Text, string> 已显示 = new Dictionary<Text, string>();
+    private readonly HashSet<GameObject> 已打开 = new HashSet<GameObject>();
 
     public Host(string 数据目录)
     {
@@ -197,6 +198,18 @@ public class Host
             }
         }
         List<Transform> 子 = 子元素(t).ToList();
+        // A page of the canvas that opens is named, since most pages show no text of their own.
+        foreach (Transform 页面 in t == 画布.transform ? 子 : new List<Transform>())
+        {
+            if (!页面.gameObject.activeSelf)
+            {
+                已打开.Remove(页面.gameObject);
+            }
+            else if (已打开.Add(页面.gameObject))
+            {
+                输出.WriteLine(路径 + "/" + 页面.gameObject.name + " (打开)");
+            }
+        }
         foreach (Transform c in 子.Where(c => c.gameObject.activeSelf))
         {
             List<Transform> 同名 = 子.FindAll(x => x.gameObject.name == c.gameObject.name);
