@@ -150,7 +150,7 @@ public class Host
             s.value = float.Parse(路径和值[1], CultureInfo.InvariantCulture);
             return s;
         }
-        return 类型 == typeof(Transform) ? 按路径(文字).transform : 按路径(文字);
+        return 按路径(文字);
     }
 
     /// <summary>A path from the canvas; same-named siblings take an index: 存档(Clone)[1].</summary>

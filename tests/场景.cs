@@ -28,10 +28,10 @@ public class 场景
         s.执行("点 " + 存档 + "[0]/存档右侧/蓝色按钮(Clone)");
         s.执行("HomePage.选择国家 " + 国家);
         s.执行("HomePage.选择出身 1");
-        return s.执行("HomePage.选择天赋 1", s);
+        s.执行("HomePage.选择天赋 1");
+        return s;
     }
 
-    private 场景 执行(string 命令, 场景 s) { 执行(命令); return s; }
     public string 执行(string 命令) => host.执行(命令);
     public 玩家 玩家 => Data.Instance.玩家;
     public Rest rest => host.脚本<Rest>();

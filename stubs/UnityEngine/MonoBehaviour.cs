@@ -60,7 +60,7 @@ namespace UnityEngine
     {
         public const float Step = 0.05f;
         public static float Time { get; private set; }
-        public static int FrameCount { get; private set; }
+        internal static int FrameCount { get; private set; }
         public static readonly List<GameObject> Roots = new List<GameObject>();
         internal static readonly List<Coroutine> Coroutines = new List<Coroutine>();
 

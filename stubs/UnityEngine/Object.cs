@@ -31,13 +31,7 @@ namespace UnityEngine
             if (o is GameObject g)
             {
                 g.transform.parent = null;
-                Engine.Roots.Remove(g);
                 g.MarkDestroyed();
-            }
-            else if (o is Component c)
-            {
-                c.gameObject.components.Remove(c);
-                c.destroyed = true;
             }
         }
 
@@ -96,9 +90,11 @@ namespace UnityEngine
             }
         }
 
-        public T AddComponent<T>() where T : Component
+        public T AddComponent<T>() where T : Component => (T)Add(typeof(T));
+
+        private Component Add(System.Type type)
         {
-            T c = (T)System.Activator.CreateInstance(typeof(T));
+            Component c = (Component)System.Activator.CreateInstance(type);
             c.gameObject = this;
             components.Add(c);
             if (c is MonoBehaviour m && activeInHierarchy)
@@ -118,14 +114,8 @@ namespace UnityEngine
                     return t;
                 }
             }
-            if (typeof(T).Assembly == typeof(GameObject).Assembly && typeof(T).GetConstructor(System.Type.EmptyTypes) != null)
-            {
-                Component c = (Component)System.Activator.CreateInstance(typeof(T));
-                c.gameObject = this;
-                components.Add(c);
-                return (T)(object)c;
-            }
-            return default(T);
+            bool engineComponent = typeof(T).Assembly == typeof(GameObject).Assembly && !typeof(MonoBehaviour).IsAssignableFrom(typeof(T));
+            return engineComponent ? (T)(object)Add(typeof(T)) : default(T);
         }
 
         public List<T> GetComponents<T>() => components.FindAll(c => c is T).ConvertAll(c => (T)(object)c);
