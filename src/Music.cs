@@ -34,6 +34,8 @@ public class Music : MonoBehaviour
             PlayerPrefs.SetFloat("音效大小", 1.0f);
             音效 = 1.0f;
         }
+        背景播放.volume = 音乐;
+        按钮播放.volume = 音效;
     }
     public void 点击按钮()
     {

@@ -320,7 +320,10 @@ public class Rest : Fun
                 // Picks from the carried squad first, then from home, and removes the chosen unit
                 // from its list.
                 小人 逃离小人 = 选择离队小人(单例<Data>.Instance.玩家.携带小队, 单例<Data>.Instance.玩家.家里小队);
-                提示($"由于您的队伍士气低迷,一位{逃离小人.职业.名称}当着你的面直接跑了!");
+                if (逃离小人 != null)
+                {
+                    提示($"由于您的队伍士气低迷,一位{逃离小人.职业.名称}当着你的面直接跑了!");
+                }
             }
 
 		}
@@ -475,15 +478,18 @@ public class Rest : Fun
 
     public void 进攻其他国家(国家 gj)
     {
-        // Targets are every nation except the attacker. The pick needs at least one other nation,
-        // and that nation needs at least one island.
+        // Targets are every nation except the attacker that still holds an island. With none, no war starts.
         List<国家> wgq = new List<国家>();
         foreach (国家 gj1 in 单例<Data>.Instance.国家)
         {
-            if (gj1 != gj)
+            if (gj1 != gj && gj1.岛屿.Count > 0)
             {
                 wgq.Add(gj1);
             }
+        }
+        if (wgq.Count == 0)
+        {
+            return;
         }
 
         int random;

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Xml;
 using UnityEngine;
@@ -82,9 +84,10 @@ public class Save : Fun
         Cd 存档 = new Cd();
         string path = 0 == i ? tP0 : (1 == i) ? tP1 : tP2;
         BinaryFormatter bf = new BinaryFormatter();
+        bf.Binder = new 存档类型();
         if (File.Exists(path))
         {
-            FileStream file = File.Open(path, FileMode.Open);
+            using FileStream file = File.Open(path, FileMode.Open);
             存档 = (Cd)bf.Deserialize(file);
             Data.Instance.玩家 = 存档.玩家;
             Data.Instance.国家列表 = 存档.国家列表;
@@ -175,5 +178,45 @@ public class Save : Fun
         public bool 七剑;
         public bool 夜刃分队;
         public bool 老兵团;
+    }
+    /// <summary>
+    /// 读档只认存档里该有的类型：游戏自己的类、List、Dictionary和基本类型，别的类型不创建
+    /// </summary>
+    class 存档类型 : SerializationBinder
+    {
+        static readonly Type[] 集合 = { typeof(List<>), typeof(Dictionary<,>), typeof(KeyValuePair<,>), EqualityComparer<int>.Default.GetType().GetGenericTypeDefinition() };
+        public override Type BindToType(string assemblyName, string typeName)
+        {
+            Type t = Type.GetType(typeName + ", " + assemblyName, 程序集, null);
+            if (!可读(t))
+            {
+                throw new SerializationException("存档里有不认识的类型: " + typeName);
+            }
+            return t;
+        }
+        static Assembly 程序集(AssemblyName n)
+        {
+            if (n.Name == typeof(Cd).Assembly.GetName().Name)
+            {
+                return typeof(Cd).Assembly;
+            }
+            return n.Name == "mscorlib" || n.Name == typeof(object).Assembly.GetName().Name ? typeof(object).Assembly : null;
+        }
+        static bool 可读(Type t)
+        {
+            if (t == null)
+            {
+                return false;
+            }
+            if (t.IsArray)
+            {
+                return 可读(t.GetElementType());
+            }
+            if (t.IsGenericType)
+            {
+                return Array.IndexOf(集合, t.GetGenericTypeDefinition()) >= 0 && Array.TrueForAll(t.GetGenericArguments(), 可读);
+            }
+            return t.Assembly == typeof(Cd).Assembly || t.IsPrimitive || t == typeof(string);
+        }
     }
 }

@@ -41,6 +41,15 @@ public class 休息Tests
         Assert.Equal(70, s.玩家.士气);
         Assert.Contains("由于您拖欠士兵工资,您的部队士气-5!", s.rest.提示列表);
         Assert.Contains("由于饥饿,您的部队士气-5!", s.rest.提示列表);
+        // With both squads empty nobody can leave, and the bill is still applied.
+        s.玩家.携带小队.Clear();
+        s.玩家.家里小队.Clear();
+        s.玩家.星币 = -10;
+        s.玩家.士气 = 20;
+        s.玩家.天数 = 9;
+        s.rest.休息();
+        Assert.Equal(15, s.玩家.士气);
+        Assert.True(s.找("画布/休息页面/账单").activeSelf);
     }
 
     [Fact]
@@ -98,6 +107,24 @@ public class 休息Tests
         }
         Assert.Equal(d.守军.队伍人数上限, d.守军.队伍人数);
         Assert.Empty(Data.Instance.战后队伍);
+        // Only a nation that still holds an island is attacked; with none, no war starts.
+        foreach (国家 g in Data.Instance.国家)
+        {
+            g.野心 = g.野心增加 = 0;
+        }
+        Data.Instance.国家[2].岛屿.Clear();
+        Data.Instance.国家[3].岛屿.Clear();
+        for (int i = 0; i < 3; i++)
+        {
+            进攻.野心 = 100;
+            s.rest.国家运作();
+        }
+        Assert.All(Data.Instance.战争, w => Assert.Equal(Data.Instance.国家[1].id, w.防守国家));
+        Data.Instance.国家[1].岛屿.Clear();
+        进攻.野心 = 100;
+        s.rest.国家运作();
+        Assert.Equal(3, Data.Instance.战争.Count);
+        Assert.Equal(0, 进攻.野心);
     }
 
     [Fact]

@@ -1,4 +1,6 @@
 using System.IO;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.Xml;
 using UnityEngine;
 using UnityEngine.UI;
@@ -72,6 +74,13 @@ public class 首页Tests
         Assert.Equal(名称, 重启.玩家.携带小队[0].名称);
         Assert.Equal(星币, 重启.玩家.星币);
         Assert.True(重启.找("画布/游戏页面").activeSelf);
+        // A save file that holds a type the game never saves is refused, not deserialized.
+        using (FileStream f = File.Create(Path.Combine(s.目录, "migongdao", "migongdao0.txt")))
+        {
+            new BinaryFormatter().Serialize(f, new System.Version(1, 2));
+        }
+        重启.执行("HomePage.开始游戏");
+        Assert.Throws<SerializationException>(() => 重启.执行("点 " + 场景.存档 + "[0]/存档右侧/黄色按钮(Clone)"));
     }
 
     [Fact]
@@ -130,5 +139,7 @@ public class 首页Tests
         场景 重启 = new 场景(s.目录);
         Assert.Contains("音效/Text: 音效:50", 重启.执行("Music.首页设置按钮 画布/设置"));
         Assert.Equal(0.3f, 重启.找("画布/设置/面板/内容/声音/音乐/Scrollbar").GetComponent<Scrollbar>().value);
+        Assert.Equal(0.3f, 重启.host.脚本<Music>().背景播放.volume);
+        Assert.Equal(0.5f, 重启.host.脚本<Music>().按钮播放.volume);
     }
 }
