@@ -478,7 +478,8 @@ public class Rest : Fun
 
     public void 进攻其他国家(国家 gj)
     {
-        // Targets are every nation except the attacker that still holds an island. With none, no war starts.
+        // Targets are every nation except the attacker that still holds an island. With none, no war
+        // starts.
         List<国家> wgq = new List<国家>();
         foreach (国家 gj1 in 单例<Data>.Instance.国家)
         {
