@@ -111,7 +111,6 @@ public class Save : Fun
             Data.Instance.七剑 = 存档.七剑;
             Data.Instance.夜刃分队 = 存档.夜刃分队;
             Data.Instance.老兵团 = 存档.老兵团;
-            file.Close();
         }
     }
     public void delGame(int i)
