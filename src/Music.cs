@@ -44,15 +44,13 @@ public class Music : MonoBehaviour
     //更改音效
     public void 调整音效(Scrollbar sc)
     {
-        float v = sc.value;
-        音效 = v;
+        音效 = sc.value;
         音效t.text = "音效:" + Mathf.FloorToInt(音效 * 100).ToString();
     }
     //更改音乐大小
     public void 调整音量(Scrollbar sc)
     {
-        float v = sc.value;
-        音乐 = v;
+        音乐 = sc.value;
         音量t.text = "音乐:" + Mathf.FloorToInt(音乐 * 100).ToString();
     }
     public void 首页设置按钮(GameObject g)

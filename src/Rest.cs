@@ -178,7 +178,7 @@ public class Rest : Fun
                 // messages.
                 int 随机数 = Random.Range(0, 5);
                 公共面板.transform.Find("面板/内容/Text").GetComponent<Text>().text = 随机事件[随机数];
-                GameObject 按钮 = Instantiate(游戏脚本.蓝色按钮, 公共面板.transform.Find("面板/内容/按钮")) as GameObject;
+                GameObject 按钮 = Instantiate(游戏脚本.蓝色按钮, 公共面板.transform.Find("面板/内容/按钮"));
                 按钮.transform.Find("Text").GetComponent<Text>().text = "确定";
                 按钮.GetComponent<Button>().onClick.AddListener(delegate
                 {
@@ -226,7 +226,7 @@ public class Rest : Fun
                 // The bandit team is built before any choice, so "全军出击" fights this same team.
                 队伍 山贼 = 生成队伍(null, "山贼", Random.Range(1, 6),false, 6);
                 公共面板.transform.Find("面板/内容/Text").GetComponent<Text>().text = "打劫嘿嘿嘿嘿嘿嘿,把钱拿出来!";
-                GameObject 按钮 = Instantiate(游戏脚本.黄色按钮, 公共面板.transform.Find("面板/内容/按钮")) as GameObject;
+                GameObject 按钮 = Instantiate(游戏脚本.黄色按钮, 公共面板.transform.Find("面板/内容/按钮"));
                 按钮.transform.Find("Text").GetComponent<Text>().text = "老实交钱";
                 按钮.GetComponent<Button>().onClick.AddListener(delegate
                 {
@@ -239,7 +239,7 @@ public class Rest : Fun
                 // The fight option is offered only when there is a carried squad to send.
                 if (Data.Instance.玩家.携带小队.Count > 0)
                 {
-                    GameObject 红色按钮 = Instantiate(游戏脚本.红色按钮, 公共面板.transform.Find("面板/内容/按钮")) as GameObject;
+                    GameObject 红色按钮 = Instantiate(游戏脚本.红色按钮, 公共面板.transform.Find("面板/内容/按钮"));
                     红色按钮.transform.Find("Text").GetComponent<Text>().text = "全军出击";
                     红色按钮.GetComponent<Button>().onClick.AddListener(delegate
                     {
@@ -257,13 +257,13 @@ public class Rest : Fun
             生成小人(小人列表, 1);
 
             公共面板.transform.Find("面板/内容/Text").GetComponent<Text>().text = $"我叫{小人列表[0].名称},本地最强{小人列表[0].职业.名称},力量{小人列表[0].力量}技巧{小人列表[0].技巧},请求您的队伍收留!";
-            GameObject 拒绝按钮 = Instantiate(游戏脚本.黄色按钮, 公共面板.transform.Find("面板/内容/按钮")) as GameObject;
+            GameObject 拒绝按钮 = Instantiate(游戏脚本.黄色按钮, 公共面板.transform.Find("面板/内容/按钮"));
             拒绝按钮.transform.Find("Text").GetComponent<Text>().text = "不收";
             拒绝按钮.GetComponent<Button>().onClick.AddListener(delegate
             {
                 公共面板.gameObject.SetActive(false);
             });
-            GameObject 接受按钮 = Instantiate(游戏脚本.蓝色按钮, 公共面板.transform.Find("面板/内容/按钮")) as GameObject;
+            GameObject 接受按钮 = Instantiate(游戏脚本.蓝色按钮, 公共面板.transform.Find("面板/内容/按钮"));
             接受按钮.transform.Find("Text").GetComponent<Text>().text = "收入账下";
             接受按钮.GetComponent<Button>().onClick.AddListener(delegate
             {
@@ -493,9 +493,7 @@ public class Rest : Fun
             return;
         }
 
-        int random;
-        random = Random.Range(0,wgq.Count);
-        国家 gzgj = wgq[random];
+        国家 gzgj = wgq[Random.Range(0,wgq.Count)];
         岛屿 gzdq = Data.Instance.岛屿列表[gzgj.岛屿[Random.Range(0, gzgj.岛屿.Count)]];
         gj.入侵岛屿.Add(gzdq.坐标);
         gzgj.被入侵岛屿.Add(gzdq.坐标);
@@ -674,7 +672,7 @@ public class Rest : Fun
 	    {
 	        // 删除提示 destroys the notice after about 21 steps of 0.1 s, roughly 2 seconds, unless it
 	        // is clicked first.
-	        GameObject gg = (GameObject)GameObject.Instantiate(提示预制体, 提示页面.transform.Find("提示"));
+	        GameObject gg = Instantiate(提示预制体, 提示页面.transform.Find("提示"));
 	        gg.transform.Find("Text").GetComponent<Text>().text = 提示列表[0];
 	        gg.AddComponent<Button>();
 	        gg.GetComponent<Button>().onClick.AddListener(delegate ()

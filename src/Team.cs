@@ -181,7 +181,7 @@ public class Team : Fun {
       容器父级.Find("血条").GetComponent<Slider>().minValue = 0;
       容器父级.Find("血条").GetComponent<Slider>().maxValue = r.血量;
       容器父级.Find("血条").GetComponent<Slider>().value = r.当前血量;
-      容器父级.Find("血条/血条/血").GetComponent<Image>().color = r.血量状态 == 0 ? 满血颜色 : r.血量状态 == 1 ? 轻伤颜色 : 重伤颜色; ;
+      容器父级.Find("血条/血条/血").GetComponent<Image>().color = r.血量状态 == 0 ? 满血颜色 : r.血量状态 == 1 ? 轻伤颜色 : 重伤颜色;
       容器父级.Find("职业").GetComponent<Text>().text = r.职业.名称;
       容器父级.Find("头像").GetComponent<Image>().sprite = Resources.Load("Tu/Tou/tou_" + r.头像,typeof(Sprite)) as Sprite;
       容器父级.Find("头像/武器").GetComponent<Image>().sprite = Resources.Load("Tu/Wuqi/" + r.武器.武器贴图,typeof(Sprite)) as Sprite;
@@ -290,7 +290,7 @@ public class Team : Fun {
       容器父级.Find("血条").GetComponent<Slider>().minValue = 0;
       容器父级.Find("血条").GetComponent<Slider>().maxValue = r.血量;
       容器父级.Find("血条").GetComponent<Slider>().value = r.当前血量;
-      容器父级.Find("血条/血条/血").GetComponent<Image>().color = r.血量状态 == 0 ? 满血颜色 : r.血量状态 == 1 ? 轻伤颜色 : 重伤颜色; ;
+      容器父级.Find("血条/血条/血").GetComponent<Image>().color = r.血量状态 == 0 ? 满血颜色 : r.血量状态 == 1 ? 轻伤颜色 : 重伤颜色;
       容器父级.Find("职业").GetComponent<Text>().text = r.职业.名称;
       容器父级.Find("头像").GetComponent<Image>().sprite = Resources.Load("Tu/Tou/tou_" + r.头像,typeof(Sprite)) as Sprite;
       容器父级.Find("头像/武器").GetComponent<Image>().sprite = Resources.Load("Tu/Wuqi/" + r.武器.武器贴图,typeof(Sprite)) as Sprite;
