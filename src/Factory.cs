@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// 工厂：岛屿易主时，玩家在这个岛屿上的工厂被收缴。
 /// </summary>

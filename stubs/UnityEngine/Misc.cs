@@ -157,11 +157,3 @@ namespace UnityEngine
         public static int Abs(int a) => Math.Abs(a);
     }
 }
-
-namespace UnityEngine.SceneManagement
-{
-    // Only imported by the scripts; the stand-in loads no scenes.
-    public static class SceneManager
-    {
-    }
-}
