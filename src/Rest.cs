@@ -358,18 +358,18 @@ public class Rest : Fun
     /// </summary>
     public 小人 选择离队小人(List<小人> l, List<小人> l1)
     {
-        小人 gg;
+        小人 离队小人;
         if (l.Count > 0)
         {
-            gg = l[Random.Range(0, l.Count)];
-            l.Remove(gg);
-            return gg;
+            离队小人 = l[Random.Range(0, l.Count)];
+            l.Remove(离队小人);
+            return 离队小人;
         }
         else if(l1.Count > 0)
         {
-            gg = l1[Random.Range(0, l1.Count)];
-            l1.Remove(gg);
-            return gg;
+            离队小人 = l1[Random.Range(0, l1.Count)];
+            l1.Remove(离队小人);
+            return 离队小人;
         }
         else
             return null;
@@ -385,18 +385,18 @@ public class Rest : Fun
     {
         Transform 账单列表 = 提示页面.transform.Find("账单/面板/内容/账单/账单/账单");
         GameObject 账单条目 = Instantiate(账单预制体, 账单列表);
-        string str如果大于0;
+        string 数量文字;
         // Zero counts as income and shows as "+0" in green.
         if (n >= 0)
         {
-            str如果大于0 = 返回颜色字("#3cff53", "+"+n.ToString()+c);
+            数量文字 = 返回颜色字("#3cff53", "+"+n.ToString()+c);
         }
         else
         {
-            str如果大于0 = 返回颜色字("#ff3c3c", n.ToString()+c);
+            数量文字 = 返回颜色字("#ff3c3c", n.ToString()+c);
         }
         账单条目.transform.Find("0").GetComponent<Text>().text = s;
-        账单条目.transform.Find("1").GetComponent<Text>().text = str如果大于0;
+        账单条目.transform.Find("1").GetComponent<Text>().text = 数量文字;
 	}
 
     void 刷新岛屿招募()
@@ -480,39 +480,39 @@ public class Rest : Fun
     {
         // Targets are every nation except the attacker that still holds an island. With none, no war
         // starts.
-        List<国家> wgq = new List<国家>();
+        List<国家> 可攻打国家 = new List<国家>();
         foreach (国家 gj1 in Data.Instance.国家)
         {
             if (gj1 != gj && gj1.岛屿.Count > 0)
             {
-                wgq.Add(gj1);
+                可攻打国家.Add(gj1);
             }
         }
-        if (wgq.Count == 0)
+        if (可攻打国家.Count == 0)
         {
             return;
         }
 
-        国家 gzgj = wgq[Random.Range(0,wgq.Count)];
-        岛屿 gzdq = Data.Instance.岛屿列表[gzgj.岛屿[Random.Range(0, gzgj.岛屿.Count)]];
-        gj.入侵岛屿.Add(gzdq.坐标);
-        gzgj.被入侵岛屿.Add(gzdq.坐标);
+        国家 被攻打国家 = 可攻打国家[Random.Range(0,可攻打国家.Count)];
+        岛屿 被攻打岛屿 = Data.Instance.岛屿列表[被攻打国家.岛屿[Random.Range(0, 被攻打国家.岛屿.Count)]];
+        gj.入侵岛屿.Add(被攻打岛屿.坐标);
+        被攻打国家.被入侵岛屿.Add(被攻打岛屿.坐标);
 
         战争 z = new 战争();
-        z.岛屿 = gzdq.坐标;
+        z.岛屿 = 被攻打岛屿.坐标;
         z.进攻国家 = gj.id;
         // Island type 1 gets the larger figures: 320 attackers against 400 defenders over 20 days.
         // Other types get 80 against 100 over 5 days.
-        z.进攻人数 = gzdq.岛屿类型==1 ? 320 : 80;
-        z.防守国家 = gzgj.id;
-        z.防守人数 = gzdq.岛屿类型==1 ? 400 : 100;
+        z.进攻人数 = 被攻打岛屿.岛屿类型==1 ? 320 : 80;
+        z.防守国家 = 被攻打国家.id;
+        z.防守人数 = 被攻打岛屿.岛屿类型==1 ? 400 : 100;
         z.防守胜率 = 80;
-        z.交战天数 = gzdq.岛屿类型==1 ? 20 : 5;
+        z.交战天数 = 被攻打岛屿.岛屿类型==1 ? 20 : 5;
         z.玩家介入 = false;
-        gzdq.他国侵略军 = 生成队伍(Data.Instance.国家列表[z.进攻国家], "侵略军" ,z.进攻人数, false, 7);
+        被攻打岛屿.他国侵略军 = 生成队伍(Data.Instance.国家列表[z.进攻国家], "侵略军" ,z.进攻人数, false, 7);
         // An elite squad present when the war starts makes the defence certain. 战争计算 also checks
         // again for an elite when the war resolves.
-        if (gzdq.队伍.Contains(gzgj.精英军))
+        if (被攻打岛屿.队伍.Contains(被攻打国家.精英军))
         {
             z.防守胜率 = 100;
         }
@@ -672,23 +672,23 @@ public class Rest : Fun
 	    {
 	        // 删除提示 destroys the notice after about 21 steps of 0.1 s, roughly 2 seconds, unless it
 	        // is clicked first.
-	        GameObject gg = Instantiate(提示预制体, 提示页面.transform.Find("提示"));
-	        gg.transform.Find("Text").GetComponent<Text>().text = 提示列表[0];
-	        gg.AddComponent<Button>();
-	        gg.GetComponent<Button>().onClick.AddListener(delegate ()
+	        GameObject 新提示 = Instantiate(提示预制体, 提示页面.transform.Find("提示"));
+	        新提示.transform.Find("Text").GetComponent<Text>().text = 提示列表[0];
+	        新提示.AddComponent<Button>();
+	        新提示.GetComponent<Button>().onClick.AddListener(delegate ()
 	        {
 	            // 存在提示 is cleared only if it still points at this notice, since a newer one may
 	            // have replaced it.
-	            if (存在提示 == gg) { 存在提示 = null; }
-	            Destroy(gg);
+	            if (存在提示 == 新提示) { 存在提示 = null; }
+	            Destroy(新提示);
 	            if (提示列表.Count == 0)
 	            {
 	                提示中 = false;
 	            }
 	        });
-	        存在提示 = gg;
+	        存在提示 = 新提示;
 	        提示列表.Remove(提示列表[0]);
-	        StartCoroutine(删除提示(gg, 0));
+	        StartCoroutine(删除提示(新提示, 0));
 	    }
     }
 

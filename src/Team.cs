@@ -375,7 +375,7 @@ public class Team : Fun {
     // A value of 0 means more promotions are possible, so costs and the next tier's stats are
     // shown; any other value shows only the current stats.
     if (r.职业.是否满级 == 0) {
-      bool is_can = false;
+      bool 可升职 = false;
       小人详情_未满级.gameObject.SetActive(true);
       小人详情_满级.gameObject.SetActive(false);
       小人详情_未满级.Find("当前属性/属性/星币/消耗星币").GetComponent<Text>().text = string.Format("{0}/{1}",Data.Instance.玩家.星币 >= r.职业.升职消耗星币 ? Data.Instance.玩家.星币.ToString()  : 返回颜色字("#ff3c3c",Data.Instance.玩家.星币.ToString()),r.职业.升职消耗星币);
@@ -390,7 +390,7 @@ public class Team : Fun {
       // next tier's requirement.
       if(Data.Instance.玩家.星币 >= r.职业.升职消耗星币 && Data.Instance.玩家.矿石 >= r.职业.升职消耗矿石 && r.力量 >= r.职业.下一阶段.力量 && r.技巧 >= r.职业.下一阶段.技巧)
       {
-        is_can = true;
+        可升职 = true;
       }
 
 
@@ -404,7 +404,7 @@ public class Team : Fun {
       容器2.transform.Find("Text").GetComponent<Text>().text = "升职";
       // Only the button's interactable state enforces the requirements; the click handler does not
       // check them again.
-      容器2.GetComponent<Button>().interactable = is_can;
+      容器2.GetComponent<Button>().interactable = 可升职;
       容器2.GetComponent<Button>().onClick.AddListener(()=>{
         Data.Instance.玩家.星币 -= r.职业.升职消耗星币;
         Data.Instance.玩家.矿石 -= r.职业.升职消耗矿石;

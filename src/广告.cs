@@ -37,18 +37,18 @@ public class 广告 : MonoBehaviour, IUnityAdsListener
 
     public void OnUnityAdsDidFinish(string placementId, ShowResult showResult)
     {
-        小人 任务 = Data.Instance.玩家.携带小队[Random.Range(0, Data.Instance.玩家.携带小队.Count)];
+        小人 奖励小人 = Data.Instance.玩家.携带小队[Random.Range(0, Data.Instance.玩家.携带小队.Count)];
         //广告播完后可以的奖励
         if (showResult == ShowResult.Finished)
         {
-            任务.力量 += 2;
-            rest.提示(string.Format("{0}{1}提升力量2点", 任务.职业.名称,任务.名称));
+            奖励小人.力量 += 2;
+            rest.提示(string.Format("{0}{1}提升力量2点", 奖励小人.职业.名称,奖励小人.名称));
         }
         //广告未播完
         if (showResult == ShowResult.Skipped)
         {
-            任务.技巧 += 2;
-            rest.提示(string.Format("{0}{1}提升技巧2点", 任务.职业.名称, 任务.名称));
+            奖励小人.技巧 += 2;
+            rest.提示(string.Format("{0}{1}提升技巧2点", 奖励小人.职业.名称, 奖励小人.名称));
         }
     }
 }
